@@ -246,6 +246,8 @@ namespace UnityEngine
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) => new RenderTexture(width, height, depthBuffer);
 
         public static void ReleaseTemporary(RenderTexture temp) => Debug.Log($"ReleaseTemporary {temp.width}x{temp.height}");
+
+        public void Release() => Debug.Log($"Release {width}x{height}");
     }
 
     public static class Graphics

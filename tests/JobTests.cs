@@ -127,6 +127,12 @@ public class JobTests
         MonoBehaviour.EndOfFrame();
         Assert.Equal(new[] { 1f, 2f, 1f, 1f, 2f, 1f, 2f }, floor.paints.Select(p => p.point.x));
         Near(new Color(0, 1, 0, 0.49f), floor.paints[6].color);
+        for (int frame = 0; frame < 20; frame++)
+            MonoBehaviour.EndOfFrame();
+        Assert.True(floor.paints.Last().color.a < 1f / 255);
+        int painted = floor.paints.Count;
+        MonoBehaviour.EndOfFrame();
+        Assert.Equal(painted, floor.paints.Count);
     }
 
     [Fact]
@@ -175,7 +181,7 @@ public class JobTests
         painter.gameObject.SendMessage("OnGUI");
         painter.gameObject.SendMessage("OnDestroy");
         Assert.Contains("GUI.DrawTexture Rect { x = 0, y = 0, width = 200, height = 200 } 64x32", console.ToString());
-        Assert.EndsWith("ReleaseTemporary 1920x1080" + Environment.NewLine, console.ToString());
+        Assert.EndsWith("ReleaseTemporary 1920x1080" + Environment.NewLine + "Release 64x32" + Environment.NewLine, console.ToString());
     }
 
     [Fact]

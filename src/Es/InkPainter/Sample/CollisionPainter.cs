@@ -145,8 +145,9 @@ namespace Es.InkPainter.Sample
             StartCoroutine(ReSetColor());
         }
         /// <summary>
-        /// Fades the brush alpha toward zero and repaints every stored touch point each frame. It
-        /// paints on canvas, which is set only in OnCollisionStay.
+        /// Fades the brush alpha toward zero and repaints every stored touch point each frame, until
+        /// the alpha is below 1/255, the smallest step a colour channel shows. It paints on canvas,
+        /// which is set only in OnCollisionStay.
         /// </summary>
         private IEnumerator ReSetColor()
         {
@@ -155,7 +156,7 @@ namespace Es.InkPainter.Sample
            Color cdest = brush.Color;
             cdest.a = 0f;
 
-            while (brush.Color.a >= 0)
+            while (brush.Color.a >= 1f / 255)
             {
                 Debug.Log("SSS");
                 // Each frame keeps 70% of the alpha: 1, 0.7, 0.49.

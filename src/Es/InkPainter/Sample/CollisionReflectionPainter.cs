@@ -45,6 +45,8 @@ namespace Es.InkPainter.Sample
 		public void OnDestroy()
 		{
 			RenderTexture.ReleaseTemporary(rt);
+			if (debug != null)
+				debug.Release();
 		}
 		
 		public void OnCollisionStay(Collision collision)
