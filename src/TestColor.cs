@@ -29,12 +29,6 @@ public class TestColor : MonoBehaviour
 
     Color ColorMixing6(Color c1, Color c2)
     {
-        float r1, g1, b1;
-
-        r1 = c1.r * c2.r;
-        g1 = c1.g * c2.g;
-        b1 = c1.b * c2.b;
-
         return c1 * c2;
     }
 
@@ -128,23 +122,17 @@ public class TestColor : MonoBehaviour
 
     private Color crColorBlend(Color cor1, Color cor2)
     {
-        float a1 = (float)cor1.a / 1;
-        float a2 = (float)cor2.a / 1;
+        float a1 = cor1.a;
+        float a2 = cor2.a;
         // Combined alpha, e.g. 0.5 and 0.5 give 0.75.
         float a3 = (a1 + a2 - a1 * a2);
 
-        float r1 = (float)cor1.r / 1;
-        float r2 = (float)cor2.r / 1;
-        float r3 = crCalculateBlend(a1, a2, r1, r2);
+        float r3 = crCalculateBlend(a1, a2, cor1.r, cor2.r);
 
-        float g1 = (float)cor1.g / 1;
-        float g2 = (float)cor2.g / 1;
-        float g3 = crCalculateBlend(a1, a2, g1, g2);
+        float g3 = crCalculateBlend(a1, a2, cor1.g, cor2.g);
 
-        float b1 = (float)cor1.b / 1;
-        float b2 = (float)cor2.b / 1;
-        float b3 = crCalculateBlend(a1, a2, b1, b2);
+        float b3 = crCalculateBlend(a1, a2, cor1.b, cor2.b);
 
-        return new Color((float)(r3) * 1, (float)(g3) * 1, (float)(b3) * 1, (float)(a3) * 1);
+        return new Color(r3, g3, b3, a3);
     }
 }
