@@ -1,5 +1,5 @@
 // The engine's part: builds the scene that the editor would hold, puts the blank placeholder assets where
-// Resources finds them, and sends Unity's messages in its order so that each job runs once.
+// Resources finds them, and sends Unity's messages in its order so that each script does its work once.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -17,11 +17,11 @@ var green = Scene.Ball("green ball", new Color(0, 1, 0));
 
 Scene.Touch(white, panel);
 Scene.Touch(green, panel);
-Console.WriteLine($"1. ColorPanel: the white ball took {white.brush.Color}, the green ball blended to {green.brush.Color}");
+Console.WriteLine($"ColorPanel: the white ball took {white.brush.Color}, the green ball blended to {green.brush.Color}");
 
 Scene.Touch(white, green.gameObject);
 Scene.Touch(green, white.gameObject);
-Console.WriteLine($"2. the balls met: {white.brush.Color} and {green.brush.Color}");
+Console.WriteLine($"the balls met: {white.brush.Color} and {green.brush.Color}");
 
 white.transform.position = new Vector3(1, 0.5f, 2);
 white.GetComponent<Rigidbody>().velocity = new Vector3(3, 0, 4);
@@ -29,45 +29,45 @@ Scene.Touch(white, Scene.Make("Block", "Block"));
 var effect = GameObject.scene.Last();
 var stopped = white.GetComponent<Rigidbody>().velocity;
 Scene.Steps(white, 1);
-Console.WriteLine($"3. Block: velocity {stopped}, then {white.GetComponent<Rigidbody>().velocity}; effect {effect.GetComponent<ParticleSystem>().startColor} at {effect.transform.position}");
+Console.WriteLine($"Block: velocity {stopped}, then {white.GetComponent<Rigidbody>().velocity}; effect {effect.GetComponent<ParticleSystem>().startColor} at {effect.transform.position}");
 
 green.GetComponent<Rigidbody>().velocity = new Vector3(3, 0, 4);
 Scene.Touch(green, Scene.Make("CenterBlock", "CenterBlock"));
 Scene.Touch(green, Scene.Make("wall"));
 Scene.Steps(green, 1);
-Console.WriteLine($"4. CenterBlock and an Untagged wall: velocity still {green.GetComponent<Rigidbody>().velocity}");
+Console.WriteLine($"CenterBlock and an Untagged wall: velocity still {green.GetComponent<Rigidbody>().velocity}");
 
 Scene.Steps(green, 3);
 Scene.Touch(green, floor.gameObject, "OnCollisionStay", new Vector3(1, 0, 1));
 Scene.Touch(green, floor.gameObject, "OnCollisionStay", new Vector3(2, 0, 2));
-Console.WriteLine($"5. floor paints: {string.Join(", ", floor.paints)}");
+Console.WriteLine($"floor paints: {string.Join(", ", floor.paints)}");
 
 green.ClearColor();
 for (int frame = 1; frame <= 3; frame++)
 {
     MonoBehaviour.EndOfFrame();
-    Console.WriteLine($"6. frame {frame}: brush alpha {green.brush.Color.a}, last paint {floor.paints.Last()}");
+    Console.WriteLine($"ClearColor, frame {frame}: brush alpha {green.brush.Color.a}, last paint {floor.paints.Last()}");
 }
 
 green.bIsOver = true;
 Scene.Touch(green, Scene.Make("blue panel", "ColorPanel", new Color(0, 0, 1)));
-Console.WriteLine($"7. over: the green ball stays {green.GetComponent<Renderer>().material.color}");
+Console.WriteLine($"over: the green ball stays {green.GetComponent<Renderer>().material.color}");
 
 var starter = Scene.Make("start ball", "PlayBall", new Color(0, 0, 1)).AddComponent<CollisionPainter_start>();
 starter.GetComponent<Collider>().bounds = new Bounds(new Vector3(2, 0.5f, 3), Vector3.one);
 Scene.Set(starter, "brush", new Brush { Color = new Color(0, 0, 1) });
 Scene.Steps(starter, 3);
 starter.gameObject.SendMessage("OnTriggerStay", floor.GetComponent<Collider>());
-Console.WriteLine($"8. trigger: {floor.paints.Last()}");
+Console.WriteLine($"trigger: {floor.paints.Last()}");
 
 var reflectionCamera = new GameObject("reflection camera").AddComponent<Camera>();
 var reflectionBrush = new Brush { Color = Color.white, BrushTexture = new Texture { name = "brush texture", width = 64, height = 64 } };
 var reflector = Scene.Reflector(reflectionBrush, reflectionCamera);
-Console.WriteLine($"9. camera target {reflectionCamera.targetTexture.width}x{reflectionCamera.targetTexture.height}");
+Console.WriteLine($"reflection: camera target {reflectionCamera.targetTexture.width}x{reflectionCamera.targetTexture.height}");
 reflector.transform.position = new Vector3(4, 0, 4);
 Scene.Touch(reflector, floor.gameObject, "OnCollisionStay", new Vector3(4, 0, 4));
 var reflection = floor.paints.Last();
-Console.WriteLine($"9. camera at {reflectionCamera.transform.position}, painted {reflection.point} with a {reflection.texture.width}x{reflection.texture.height} clip, brush back to {reflectionBrush.BrushTexture.name}");
+Console.WriteLine($"reflection: camera at {reflectionCamera.transform.position}, painted {reflection.point} with a {reflection.texture.width}x{reflection.texture.height} clip, brush back to {reflectionBrush.BrushTexture.name}");
 reflector.gameObject.SendMessage("OnGUI");
 reflector.gameObject.SendMessage("OnDestroy");
 
@@ -77,13 +77,13 @@ testColor.gameObject.SendMessage("Start");
 var atStart = testColor.dst;
 testColor.c2 = Color.white;
 testColor.ChangleColor();
-Console.WriteLine($"10. TestColor dst {atStart}, after ChangleColor {testColor.dst}");
+Console.WriteLine($"TestColor dst {atStart}, after ChangleColor {testColor.dst}");
 
 var touchPoint = new GameObject("TouchPoint").AddComponent<TouchPoint>();
 touchPoint.gameObject.SendMessage("Start");
 Input.touchCount = 1;
 touchPoint.gameObject.SendMessage("Update");
-Console.WriteLine("11. TouchPoint kept across loads; one touch does nothing yet");
+Console.WriteLine("TouchPoint kept across loads; one touch does nothing");
 
 // The scene's parts as the editor holds them, and the messages the engine sends.
 public static class Scene

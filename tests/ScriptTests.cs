@@ -10,14 +10,14 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job, then the rules the jobs rest on; each scene is built as the example builds it.
+/// A test for each thing the scripts do, then the rules under them; each scene is built as the example builds it.
 /// </summary>
-public class JobTests
+public class ScriptTests
 {
     readonly StringWriter console = new();
     readonly InkCanvas floor;
 
-    public JobTests()
+    public ScriptTests()
     {
         Console.SetOut(console);
         Scene.PlaceAssets();
